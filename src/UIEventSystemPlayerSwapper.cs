@@ -10,7 +10,7 @@ using System.Collections.Generic;
 public class UIEventSystemPlayerSwapper : MonoBehaviour
 {
     [SerializeField]
-    List<Player> potentialMasterPlayers = new List<Player>(6);
+    List<Rewired.Player> potentialMasterPlayers = new List<Rewired.Player>(6);
     EventSystem eventSystem;
 
     [SerializeField]
@@ -76,7 +76,7 @@ public class UIEventSystemPlayerSwapper : MonoBehaviour
     /// Returns the first listed player with isPlaying, else Rewired player 0, else null, and
     /// records that player's id (-1 for none) as masterPlayerID.
     /// </summary>
-    public Player GetCurrentMasterPlayer()
+    public Rewired.Player GetCurrentMasterPlayer()
     {
         for (int i = 0; i < potentialMasterPlayers.Count; i++)
         {
@@ -95,7 +95,7 @@ public class UIEventSystemPlayerSwapper : MonoBehaviour
         return null;
     }
 
-    Player GetFirstPlayerPressingAnyButton()
+    Rewired.Player GetFirstPlayerPressingAnyButton()
     {
         if (potentialMasterPlayers.Count == 0)
         {
@@ -117,13 +117,13 @@ public class UIEventSystemPlayerSwapper : MonoBehaviour
         return null;
     }
 
-    void SwapEventSystemMasterPlayer(Player masterPlayer)
+    void SwapEventSystemMasterPlayer(Rewired.Player masterPlayer)
     {
-        Player currentMaster = GetCurrentMasterPlayer();
+        Rewired.Player currentMaster = GetCurrentMasterPlayer();
 
         // Every Rewired player is updated, not only the listed ones; passing null turns all of
         // them off.
-        foreach (Player player in ReInput.players.Players)
+        foreach (Rewired.Player player in ReInput.players.Players)
         {
             if (masterPlayer != null && player == masterPlayer)
             {
@@ -147,7 +147,7 @@ public class UIEventSystemPlayerSwapper : MonoBehaviour
         }
     }
 
-    bool GetAnyUIButtonOrAxisInput(Player rwPlayer)
+    bool GetAnyUIButtonOrAxisInput(Rewired.Player rwPlayer)
     {
         return (rwPlayer.GetButtonDown(18) ||
             rwPlayer.GetButtonDown(19) ||
@@ -174,7 +174,7 @@ public class UIEventSystemPlayerSwapper : MonoBehaviour
 
     public void SwapFirstPlayerPressingAnyButtonToEventSystem()
     {
-        Player firstPlayer = GetFirstPlayerPressingAnyButton();
+        Rewired.Player firstPlayer = GetFirstPlayerPressingAnyButton();
 
         if (firstPlayer == null)
         {
@@ -187,14 +187,14 @@ public class UIEventSystemPlayerSwapper : MonoBehaviour
     public void AssignAllPlayersToEventSystem()
     {
         potentialMasterPlayers.Clear();
-        foreach (Player player in ReInput.players.Players)
+        foreach (Rewired.Player player in ReInput.players.Players)
         {
             potentialMasterPlayers.Add(player);
         }
         SwapFirstPlayerToEventSystem();
     }
 
-    public void AssignSpecificPlayerToEventSystem(Player rwPlayer)
+    public void AssignSpecificPlayerToEventSystem(Rewired.Player rwPlayer)
     {
         if (!potentialMasterPlayers.Contains(rwPlayer))
         {
@@ -202,7 +202,7 @@ public class UIEventSystemPlayerSwapper : MonoBehaviour
         }
     }
 
-    public void RemoveSpecificPlayerFromEventSystem(Player rwPlayer)
+    public void RemoveSpecificPlayerFromEventSystem(Rewired.Player rwPlayer)
     {
         if (potentialMasterPlayers.Contains(rwPlayer))
         {

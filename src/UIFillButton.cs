@@ -41,7 +41,7 @@ public class UIFillButton : MonoBehaviour
         transform.localScale = initScale;
     }
 
-    public void InitButtonPrompt(Player rewiredPlayer, string action = null)
+    public void InitButtonPrompt(Rewired.Player rewiredPlayer, string action = null)
     {
         if (this.buttonPrompt != null)
         {
