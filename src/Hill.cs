@@ -193,9 +193,7 @@ public class Hill : MonoBehaviour
 
         if (count == 0 || lastOwner == 0)
         {
-            // The integer Range(-1, 1) returns only -1 or 0, so this fallback lands on a negative
-            // or zero coordinate on each axis.
-            return new Vector3(Random.Range(3, Singleton<LevelManager>.Instance.level.box.size.x * 0.5f - height * 0.33f) * Random.Range(-1, 1), Random.Range(3, Singleton<LevelManager>.Instance.level.box.size.y * 0.5f - height * 0.33f) * Random.Range(-1, 1), 0);
+            return new Vector3(Random.Range(3, Singleton<LevelManager>.Instance.level.box.size.x * 0.5f - height * 0.33f) * (Random.Range(0, 2) * 2 - 1), Random.Range(3, Singleton<LevelManager>.Instance.level.box.size.y * 0.5f - height * 0.33f) * (Random.Range(0, 2) * 2 - 1), 0);
         }
 
         Vector2 randAvg;

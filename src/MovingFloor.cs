@@ -106,6 +106,13 @@ public class MovingFloor : MonoBehaviour
         }
 
         UpdateGraphPosition();
+
+        scanTimer += Time.deltaTime;
+        if (scanTimer > scanRate)
+        {
+            scanTimer = 0;
+            DoUpdateGraphs();
+        }
     }
 
     void UpdateGraphPosition()
