@@ -150,9 +150,9 @@ static class Program
 
         Console.WriteLine($"Hill: team crowns {string.Join("/", game.kingOfTheHillCrowns.Skip(1))}, respawned at {(Vector2)hill.transform.position}, size {hill.height:F1}, goal {hill.hillGoalTime:F2} s");
         Console.WriteLine($"Golden totem: fill {totem.fillTransform.localScale.z:F3}, colour {totem.fillTransform.GetComponent<Renderer>().material.color}");
-        Console.WriteLine($"Door: z {door.transform.localPosition.z:F2}, collider {(door.doorCollider.enabled ? "on" : "off")}, obstacles {levelManager.level.obstacles.Count}, rescans {AstarPath.active.updates.Count}");
+        Console.WriteLine($"Door: z {door.transform.localPosition.z:F2}, collider {(door.doorCollider.enabled ? "on" : "off")}, level obstacles {levelManager.level.obstacles.Count}");
         Console.WriteLine($"Chunk: {chunk.transform.GetChild(1).gameObject.name}, turned {chunk.transform.eulerAngles.z:F0} degrees");
-        Console.WriteLine($"Floor: at {(Vector2)floor.transform.position}, velocity {floor.velocity}, grid {floor.cellGrid.Length}x{floor.cellGrid[0].Length}");
+        Console.WriteLine($"Floor: at {(Vector2)floor.transform.position}, velocity {floor.velocity}, grid {floor.cellGrid.Length}x{floor.cellGrid[0].Length}, pathfinder rescans {AstarPath.active.updates.Count}");
         Console.WriteLine($"Dots: alphas {string.Join(" ", dots.dots.Select(d => d.color.a.ToString("F1")))}");
         Console.WriteLine($"Fill button: fill {fill.fillKey.fillAmount:F1}, keyboard images {(fill.fillKey.gameObject.activeSelf ? "shown" : "hidden")}, charge loop {FMODUnity.RuntimeManager.instances.Count} made");
         Console.WriteLine($"Event system: master player {EventSystem.current.GetComponent<UIEventSystemPlayerSwapper>().GetCurrentMasterPlayer().id}");

@@ -46,7 +46,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; internal set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static int frameCount { get; internal set; }
