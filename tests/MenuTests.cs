@@ -73,12 +73,7 @@ public class UIEventSystemPlayerSwapperTests
         Scene.Managers();
         controllers = Scene.Controllers();
         menu = Scene.Make<UIMenuBase>(Scene.Make<UIManager>().transform);
-        button = Scene.Make<UIFillButton>(menu.transform);
-        button.buttonPrompt = Scene.Make<ButtonPrompt>(button.transform);
-        button.fillButton = Scene.Make<Image>(button.transform);
-        button.borderButton = Scene.Make<Image>(button.transform);
-        button.fillKey = Scene.Make<Image>(button.transform);
-        button.borderKey = Scene.Make<Image>(button.transform);
+        button = Scene.FillButton(menu.transform);
         swapper = Scene.Make<EventSystem>().gameObject.AddComponent<UIEventSystemPlayerSwapper>();
         Scene.Run(0.3f);
     }
@@ -156,13 +151,7 @@ public class UIFillButtonTests
     {
         Scene.New();
         Scene.Managers();
-        button = Scene.Make<UIFillButton>();
-        button.buttonPrompt = Scene.Make<ButtonPrompt>(button.transform);
-        button.fillButton = Scene.Make<Image>(button.transform);
-        button.borderButton = Scene.Make<Image>(button.transform);
-        button.fillKey = Scene.Make<Image>(button.transform);
-        button.borderKey = Scene.Make<Image>(button.transform);
-        button.fillButton.fillAmount = button.fillKey.fillAmount = 0;
+        button = Scene.FillButton();
         button.fillColor = new Color(0, 1, 0);
         button.flashColor = Color.white;
         button.fillPFX = Scene.Make<ParticleSystem>(button.transform);
@@ -215,7 +204,7 @@ public class UIFillButtonTests
     public void PromptShowsGamepadOrKeyboardImages()
     {
         NewButton();
-        Controller[] controllers = Scene.Controllers();
+        Scene.Controllers();
         button.InitButtonPrompt(ReInput.players.Players[0], "Confirm");
         Assert.True(button.fillButton.gameObject.activeSelf && button.borderButton.gameObject.activeSelf);
         Assert.False(button.fillKey.gameObject.activeSelf || button.borderKey.gameObject.activeSelf);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using FMODUnity;
 using Rewired;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in keeps one scene, so the tests run one at a time.
@@ -71,6 +72,21 @@ static class Scene
             game.players.Add(player);
         }
         return game;
+    }
+
+    /// <summary>
+    /// An empty fill button with its prompt and its gamepad and keyboard images.
+    /// </summary>
+    public static UIFillButton FillButton(Transform parent = null)
+    {
+        UIFillButton button = Make<UIFillButton>(parent);
+        button.buttonPrompt = Make<ButtonPrompt>(button.transform);
+        button.fillButton = Make<Image>(button.transform);
+        button.borderButton = Make<Image>(button.transform);
+        button.fillKey = Make<Image>(button.transform);
+        button.borderKey = Make<Image>(button.transform);
+        button.fillButton.fillAmount = button.fillKey.fillAmount = 0;
+        return button;
     }
 
     /// <summary>
