@@ -153,26 +153,24 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static float Lerp(float a, float b, float p) => a + (b - a) * p;
-
         public static Tweener DOFade(this CanvasGroup target, float to, float duration)
         {
-            return DOTween.To(target, () => target.alpha, a => target.alpha = a, to, duration, Lerp);
+            return DOTween.To(target, () => target.alpha, a => target.alpha = a, to, duration, Mathf.Lerp);
         }
 
         public static Tweener DOFade(this UnityEngine.UI.Graphic target, float to, float duration)
         {
-            return DOTween.To(target, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), to, duration, Lerp);
+            return DOTween.To(target, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), to, duration, Mathf.Lerp);
         }
 
         public static Tweener DOColor(this UnityEngine.UI.Graphic target, Color to, float duration)
         {
-            return DOTween.To(target, () => target.color, c => target.color = c, to, duration, (a, b, p) => a + (b - a) * p);
+            return DOTween.To(target, () => target.color, c => target.color = c, to, duration, Color.Lerp);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float to, float duration)
         {
-            return DOTween.To(target, () => target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), to, duration, Lerp);
+            return DOTween.To(target, () => target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), to, duration, Mathf.Lerp);
         }
 
         /// <summary>
