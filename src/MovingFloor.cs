@@ -234,7 +234,7 @@ public class MovingFloor : MonoBehaviour
             }
             // Progress is recovered from the current angle. A startRot equal to targetRot divides
             // by zero.
-            movePercent = (transform.localRotation.eulerAngles.z - startRot) / (startRot - targetRot);
+            movePercent = (transform.localRotation.eulerAngles.z - startRot) / (targetRot - startRot);
         }
         else
         {
