@@ -140,7 +140,6 @@ public class GoldenTotem : MonoBehaviour
     /// </summary>
     void UpdateFillPositions()
     {
-        float z = 0;
         if (totemFill.fillAmount == 0)
         {
             totemFill.transform.gameObject.SetActive(false);
@@ -153,7 +152,6 @@ public class GoldenTotem : MonoBehaviour
         // The 1.01 x/y scale and the 0.999 z scale keep the fill surfaces from sitting exactly on
         // the totem's own faces.
         totemFill.transform.localScale = new Vector3(1.01f, 1.01f, totemFill.fillAmount * 0.999f);
-        totemFill.transform.localPosition = new Vector3(0, 0, (-(totemFill.fillAmount * 0.5f + z)));
-        z += totemFill.fillAmount;
+        totemFill.transform.localPosition = new Vector3(0, 0, -(totemFill.fillAmount * 0.5f));
     }
 }
