@@ -68,7 +68,7 @@ public class UIDotNavigation : MonoBehaviour
     void InitDots()
     {
         dots[0].color = dots[0].color.SetAlpha(0f);
-        dots[1].color = dots[1].color.SetAlpha(index > 1 ? quarterAlpha : 0f); ;
+        dots[1].color = dots[1].color.SetAlpha(index > 1 ? quarterAlpha : 0f);
         dots[2].color = dots[2].color.SetAlpha(index > 0 ? halfAlpha : 0f);
         dots[3].color = dots[3].color.SetAlpha(1f);
         dots[4].color = dots[4].color.SetAlpha(index < numDots - 1 ? halfAlpha : 0f);
