@@ -213,13 +213,13 @@ public class MovingFloor : MonoBehaviour
         newMoveDur = UnityEngine.Random.Range(moveDurMin, moveDurMax);
         // The start is the stored waypoint, not the current spot. movePercent below resumes from
         // the real position.
-        startPos = (Vector2)positionRotations[posIndex];
+        startPos = positionRotations[posIndex];
         if (useRotations)
         {
             startRot = positionRotations[posIndex].z;
         }
         posIndex = (posIndex + 1) % positionRotations.Length;
-        targetPos = (Vector2)positionRotations[posIndex];
+        targetPos = positionRotations[posIndex];
         if (useRotations)
         {
             targetRot = positionRotations[posIndex].z;
